@@ -1,0 +1,12 @@
+namespace Branetor.Common
+{
+    #region Using Directives
+    #endregion
+
+    /// <summary>
+    /// Class DownloadMonitorItem.
+    /// </summary>
+    public class DownloadMonitorItem : MonitorItemBase
+    {
+    }
+}
