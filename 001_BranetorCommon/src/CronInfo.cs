@@ -109,6 +109,36 @@ namespace Branetor.Common
             IsReboot = false;
         }
 
+        /// <summary>
+        /// Parses a complete line of crontab.
+        /// </summary>
+        /// <param name="line">A complete line of crontab.</param>
+        protected void Parse(string line)
+        {
+            Clear();
+            // A blank line or a comment leaves the entry cleared.
+            line = (line ?? String.Empty).Trim();
+            if(line.Length == 0 || line.StartsWith("#"))
+                return;
+
+            // Split into the five time fields and the command, which keeps its inner white space.
+            string[] tokens = line.Split(new char[] { ' ', '\t' }, 6, StringSplitOptions.RemoveEmptyEntries);
+            if(tokens[0] == "@reboot")
+            {
+                IsReboot = true;
+                Command = line.Substring(tokens[0].Length).Trim();
+                return;
+            }
+
+            MinuteMask = CreateMask(tokens[0], false);
+            HourMask = (uint) CreateMask(tokens[1], false);
+            DomMask = (uint) CreateMask(tokens[2], false);
+            MonthMask = (uint) CreateMask(tokens[3], false);
+            DowMask = (ushort) CreateMask(tokens[4], true);
+            if(tokens.Length > 5)
+                Command = tokens[5].Trim();
+        }
+
         #region Operators
         /// <summary>
         /// Compares the <see cref="Branetor.Common.CronInfo"/> with a <see cref="System.DateTime"/> instance.

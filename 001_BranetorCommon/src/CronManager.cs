@@ -101,6 +101,8 @@ namespace Branetor.Common
                 // CronRunCommand handlers run off the caller's thread.
                 timer = new Timer(timerCallback, null, d, 60000);
                 OnCronStarted();
+                // @reboot entries run once per start, here on the caller's thread.
+                RunReboot();
             }
             
         }
