@@ -90,6 +90,7 @@ namespace Branetor.Common
 
                     node.AppendChild(elem);
                 }
+                ok = true;
             }
 
             return ok;
@@ -97,12 +98,29 @@ namespace Branetor.Common
 
         public void Clear(string key)
         {
+            XmlNode node = FindEntry(key);
 
+            if (node != null)
+            {
+                node.ParentNode.RemoveChild(node);
+            }
         }
 
         public bool Exists(string key)
         {
-            return false;
+            return FindEntry(key) != null;
+        }
+
+        /// <summary>
+        /// Finds the entry as Get does; null while no document has been imported.
+        /// </summary>
+        private XmlNode FindEntry(string key)
+        {
+            if (xmlCache == null)
+                return null;
+
+            string xpath = string.Format(CONFIG_ENTRY_XPATH, Path.GetDirectoryName(key), Path.GetFileName(key));
+            return xmlCache.SelectSingleNode(xpath);
         }
 
         public bool Import(string path)
