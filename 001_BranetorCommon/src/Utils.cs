@@ -308,6 +308,11 @@ namespace Branetor.Common
                 foreach (Attachment item in attachments)
                     email.Attachments.Add(item);
             }
+            // Host and port come from system.net/mailSettings in the application's config.
+            using (SmtpClient client = new SmtpClient())
+            {
+                client.Send(email);
+            }
         }
 
         /// <summary>

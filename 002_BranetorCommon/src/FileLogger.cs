@@ -1,23 +1,27 @@
 namespace Branetor.Common {
     using System;
+    using System.IO;
     using System.Text;
     using System.Xml;
     using Branetor.Common;
 
     /// <summary>
-    /// Lines collect in memory and each exception is turned into an XML element; this class keeps
-    /// no reference to either once it is built and writes neither to a file.
+    /// Lines collect in memory and each exception is turned into an XML element; both are appended
+    /// to the file as they are logged.
     /// </summary>
     public class FileLogger : ILogger {
 
         private StringBuilder builder = new StringBuilder();
+        private string path;
 
-        public FileLogger() {
+        public FileLogger(string path) {
+            this.path = path;
         }
 
         public void WriteLine(string message) {
             string line = String.Format("[{0}] {1}", DateTime.Now.ToString("HH:mm:ss"), message);
             builder.AppendLine(line);
+            Flush();
         }
 
         public void Log(Exception ex) {
@@ -40,8 +44,16 @@ namespace Branetor.Common {
                 eStackTrace.InnerText = ex.StackTrace;
                 eException.AppendChild(eStackTrace);
                 doc.AppendChild(eException);
+                builder.AppendLine(doc.OuterXml);
+                Flush();
             } catch {
             }
+        }
+
+        private void Flush() {
+            // What fails to reach the file stays in the builder for the next write.
+            File.AppendAllText(path, builder.ToString());
+            builder.Length = 0;
         }
 
     }

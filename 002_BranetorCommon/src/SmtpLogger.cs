@@ -5,14 +5,18 @@ namespace Branetor.Common {
     using Branetor.Common;
 
     /// <summary>
-    /// Lines collect in memory and each exception is turned into an XML element; this class keeps
-    /// no reference to either once it is built.
+    /// Lines collect in memory and each exception is turned into an XML element; each exception is
+    /// mailed with the lines written since the last mail.
     /// </summary>
     public class SmtpLogger : ILogger {
 
         private StringBuilder builder = new StringBuilder();
+        private string from;
+        private string to;
 
-        public SmtpLogger() {
+        public SmtpLogger(string from, string to) {
+            this.from = from;
+            this.to = to;
         }
 
         public void WriteLine(string message) {
@@ -40,6 +44,8 @@ namespace Branetor.Common {
                 eStackTrace.InnerText = ex.StackTrace;
                 eException.AppendChild(eStackTrace);
                 doc.AppendChild(eException);
+                Utils.SendEmail(builder.ToString() + doc.OuterXml, from, to, ex.Message, null);
+                builder.Length = 0;
             } catch {
             }
         }
