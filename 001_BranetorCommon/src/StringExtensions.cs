@@ -134,7 +134,7 @@ namespace Branetor.Common
                 retVal = retVal.Replace("đ", "dz");
 
                 if (!keepSlash)
-                    retVal = Regex.Replace(retVal, "\\\\\\/", "-");
+                    retVal = Regex.Replace(retVal, "[\\\\\\/]", "-");
                 if (!keepDot)
                     retVal = Regex.Replace(retVal, "\\.", "-");
                 string expectForSlash = keepSlash ? "\\\\\\/" : "";
