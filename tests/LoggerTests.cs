@@ -8,7 +8,7 @@ namespace Branetor.Common.Tests
     using System.Net.Sockets;
     using System.Runtime.Serialization.Json;
     using System.Text;
-    using System.Text.RegularExpressions;
+    using System.Threading.Tasks;
     using Xunit;
 
     /// <summary>
@@ -134,12 +134,14 @@ namespace Branetor.Common.Tests
             listener.Start();
             try
             {
-                IAsyncResult accepted = listener.BeginAcceptTcpClient(null, null);
-                send();
-                using (TcpClient client = listener.EndAcceptTcpClient(accepted))
+                Task<string> session = Task.Run(() =>
                 {
-                    return Converse(client.GetStream());
-                }
+                    using (TcpClient client = listener.AcceptTcpClient())
+                        return Converse(client.GetStream());
+                });
+                send();
+                // A mail that never comes gives null rather than a hanging test.
+                return session.Wait(10000) ? session.Result : null;
             }
             finally
             {
@@ -180,10 +182,7 @@ namespace Branetor.Common.Tests
         [Fact]
         public void SendEmailAndSmtpLoggerDeliver()
         {
-            System.Threading.Tasks.Task sending = null;
-            string mail = ReceiveMail(() => sending = System.Threading.Tasks.Task.Run(() =>
-                Utils.SendEmail("Backup done", "robot@example.com", "admin@example.com", "Report", null)));
-            sending.Wait();
+            string mail = ReceiveMail(() => Utils.SendEmail("Backup done", "robot@example.com", "admin@example.com", "Report", null));
             Assert.Contains("MAIL FROM:<robot@example.com>", mail);
             Assert.Contains("RCPT TO:<admin@example.com>", mail);
             Assert.Contains("Subject: Report", mail);
@@ -191,8 +190,7 @@ namespace Branetor.Common.Tests
 
             SmtpLogger logger = new SmtpLogger("logger@example.com", "ops@example.com");
             logger.WriteLine("before the failure");
-            mail = ReceiveMail(() => sending = System.Threading.Tasks.Task.Run(() => logger.Log(new Exception("Disk full"))));
-            sending.Wait();
+            mail = ReceiveMail(() => logger.Log(new Exception("Disk full")));
             Assert.Contains("MAIL FROM:<logger@example.com>", mail);
             Assert.Contains("RCPT TO:<ops@example.com>", mail);
             Assert.Contains("Subject: Disk full", mail);
