@@ -39,7 +39,9 @@ namespace Branetor.Common.Tests
         {
             RecordingLogger recorder = new RecordingLogger();
             GroupLogger group = new GroupLogger();
+            RecordingLogger other = new RecordingLogger();
             group.Handlers.Add(recorder);
+            group.Handlers.Add(other);
             Logger.Handlers = new List<ILogger>() { group };
 
             Logger.WriteLine("{0} + {1}", 1, 2);
@@ -55,6 +57,7 @@ namespace Branetor.Common.Tests
             Logger.Log(new Exception("detailed"), LogLevels.Detailed);
 
             Assert.Equal(new[] { "1 + 2", "!normal", "!crash", "!detailed" }, recorder.Entries);
+            Assert.Equal(recorder.Entries, other.Entries);
         }
 
         [Fact]
