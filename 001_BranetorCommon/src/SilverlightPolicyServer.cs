@@ -146,6 +146,11 @@ namespace Branetor.Common
                 // ends the server.
                 return;
             }
+            catch (ObjectDisposedException)
+            {
+                // On Close the accept completes on the disposed listener; returning ends the loop.
+                return;
+            }
 
             // The connection object is not kept here; it is responsible for answering and closing
             // the client socket.
