@@ -113,6 +113,11 @@ namespace Branetor.Common.Tests
                 udp.Log(new Exception("failed"));
                 Assert.Equal("{INFO}line", receive());
                 Assert.Equal("{ERROR}failed", receive());
+                Logger.Handlers = new List<ILogger>() { udp };
+                Logger.LogLevel = (int)LogLevels.Crash;
+                Logger.Log(new Exception("crashed"), LogLevels.Crash);
+                Assert.Equal("{ERROR}crashed", receive());
+                Logger.LogLevel = (int)LogLevels.Normal;
                 udp.Close();
 
                 UdpJsonLogger json = new UdpJsonLogger("127.0.0.1", port);

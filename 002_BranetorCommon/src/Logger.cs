@@ -103,9 +103,15 @@ namespace Branetor.Common {
             // the current LogLevel, so Crash (1) always passes the clamped setting.
             if (Handlers != null && ex != null && level <= Logger.LogLevel) {
                 foreach (ILogger handler in Handlers) {
-                    // Handlers receive only the exception, not the level, so each handler's own
-                    // level check sees Normal.
-                    handler.Log(ex);
+                    // The UDP handlers check the level again, so they are handed the entry's own
+                    // level; the others receive only the exception.
+                    if (handler is UdpLogger) {
+                        ((UdpLogger) handler).Log(ex, (LogLevels) level);
+                    } else if (handler is UdpJsonLogger) {
+                        ((UdpJsonLogger) handler).Log(ex, (LogLevels) level);
+                    } else {
+                        handler.Log(ex);
+                    }
                 }
             }
 
