@@ -30,6 +30,8 @@ namespace Branetor.Common.Tests
             Assert.Null(info.Command);
             Assert.Equal(1, new CronInfo("0 0 * * 7").DowMask);
             Assert.Equal(1 << 6 | 1, new CronInfo("0 0 * * SAT,Sun").DowMask);
+            Assert.Equal(1 << 5 | 1 << 6 | 1, new CronInfo("0 0 * * fri-sun").DowMask);
+            Assert.Equal((1ul << 10) | (1ul << 15) | (1ul << 20), new CronInfo("10-20/5 * * * *").MinuteMask);
         }
 
         [Fact]
@@ -50,6 +52,8 @@ namespace Branetor.Common.Tests
         {
             Assert.Throws<Exception>(() => new CronInfo("x * * * * job"));
             Assert.Throws<Exception>(() => new CronInfo("0 0 * * someday job"));
+            Assert.Throws<Exception>(() => new CronInfo("*/0 * * * * job"));
+            Assert.Throws<Exception>(() => new CronInfo("0-30/0 * * * * job"));
         }
 
         [Fact]
@@ -69,15 +73,20 @@ namespace Branetor.Common.Tests
                 {
                     rebootThread = Thread.CurrentThread.ManagedThreadId;
                 }
-                else
+                else if (e.Info.Command == "every-minute")
                 {
                     scheduledThread = Thread.CurrentThread.ManagedThreadId;
+                    // A handler may change the list while the tick walks it.
+                    manager.Lines.Add(new CronInfo("0 0 30 2 * added"));
+                }
+                else
+                {
                     scheduled.Set();
                 }
             };
             manager.CronStopped += (s, e) => stopped = true;
 
-            manager.Start("@reboot warm-up\r\n* * * * * every-minute\r\n0 0 30 2 * never\r\n");
+            manager.Start("@reboot warm-up\r\n* * * * * every-minute\r\n0 0 30 2 * never\r\n* * * * * after\r\n");
             Assert.True(manager.IsRunning);
             Assert.Equal(new[] { "warm-up" }, commands);
             Assert.Equal(callerThread, rebootThread);
@@ -89,7 +98,7 @@ namespace Branetor.Common.Tests
             Assert.NotEqual(callerThread, scheduledThread);
             lock (commands)
             {
-                Assert.Equal(new[] { "warm-up", "every-minute" }, commands);
+                Assert.Equal(new[] { "warm-up", "every-minute", "after" }, commands);
             }
         }
     }

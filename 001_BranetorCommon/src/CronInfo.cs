@@ -242,20 +242,24 @@ namespace Branetor.Common
                     // If token contains a dash
                     if(token.Contains("-"))
                     {
-                        // Split token into parts
-                        string[] parts = token.Split(new char[] { '-' });
+                        // Split token into parts; a step may follow the range, as in "0-30/5"
+                        string[] parts = token.Split(new char[] { '-', '/' });
                         if(parts.Length >= 1)
                         {
                             value1 = -1;
                             value2 = -1;
+                            int step = 1;
                             int.TryParse(parts[0], out value1);
                             int.TryParse(parts[1], out value2);
+                            if(parts.Length > 2 && (!int.TryParse(parts[2], out step) || step < 1))
+                                throw new Exception("Cannot parse a number.");
                             // The range is inclusive and needs start < end; otherwise no bit is
-                            // set. Example: "1-5" gives bits 1..5, which is 0x3E.
+                            // set. Example: "1-5" gives bits 1..5, which is 0x3E. A day-of-week
+                            // range ending at Sunday, 7, sets bit 0 for it.
                             if(value1 >= 0 && value1 < value2)
                                 // Set all selected bits to true
-                                for(int i = value1; i <= value2; i++)
-                                    mask |= 0x01ul << i;
+                                for(int i = value1; i <= value2; i += step)
+                                    mask |= 0x01ul << (isDow ? i % 7 : i);
                         }
                     }
                     else if(token.Contains("/"))
@@ -267,7 +271,8 @@ namespace Branetor.Common
                         if (parts != null && parts.Length == 2)
                         {
                             uint.TryParse(parts[0], out value3);
-                            uint.TryParse(parts[1], out value4);
+                            if(!uint.TryParse(parts[1], out value4) || value4 == 0)
+                                throw new Exception("Cannot parse a number.");
                             // Small hack to make '*/10' equal to '0-60/10'
                             if(value3 > 64 || parts[0] == "*")
                                 value3 = 64;

@@ -220,8 +220,13 @@ namespace Branetor.Common
         {
             // The time is read once, so all entries are tested against the same instant.
             DateTime now = DateTime.Now;
+            // A copy is walked, so callers may change the live list while a tick runs; a null
+            // list has no entries.
+            List<CronInfo> lines = cronInfoList;
+            if(lines == null)
+                return;
 
-            foreach(CronInfo info in cronInfoList)
+            foreach(CronInfo info in lines.ToArray())
             {
                 // Check if entry matches current time
                 if(info == now)
