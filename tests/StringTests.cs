@@ -38,7 +38,7 @@ namespace Branetor.Common.Tests
         public void TextHelpers()
         {
             Assert.Equal(3, "banana".CharsCount('a'));
-            Assert.Equal("ab  ", "ab".Indent(2));
+            Assert.Equal("  ab", "ab".Indent(2));
             Assert.Equal("ababab", "ab".Multiply(3));
             Assert.Equal("", "ab".Multiply(0));
             Assert.Equal("abc...", "abcdefgh".TrimLength(6));
@@ -80,6 +80,9 @@ namespace Branetor.Common.Tests
             Assert.Equal("1.5 GB", 1610612736L.ToFileSize());
             Assert.Equal("1.5 KB", 1536.ToFileSize());
             Assert.Equal("2.0 KB", 2000.ToFileSize(1000));
+            Assert.Equal("2.0 KB", 2047L.ToFileSize());
+            Assert.Equal("2.0 MB", (2L * 1048576 - 1).ToFileSize());
+            Assert.Equal("2.0 GB", (2L * 1073741824 - 1).ToFileSize());
         }
 
         [Fact]
@@ -95,6 +98,7 @@ namespace Branetor.Common.Tests
 
             Assert.Equal("CronInfo", typeof(CronInfo).GetTypeName());
             Assert.Equal("StringTests+Outer+Inner", typeof(Outer.Inner).GetTypeName());
+            Assert.Equal("List`1", typeof(System.Collections.Generic.List<int>).GetTypeName());
         }
     }
 }

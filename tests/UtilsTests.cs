@@ -24,6 +24,9 @@ namespace Branetor.Common.Tests
             Assert.Equal(7, length);
             Assert.Equal(new[] { "4/7", "7/7" }, progress);
             Assert.Null(Utils.ReadStream(null));
+            Assert.Equal("aü", Utils.ReadStream(new MemoryStream(Encoding.UTF8.GetBytes("aü")), 2, out length, null));
+            string text = new string('a', 9999) + "é";
+            Assert.Equal(text, new MemoryStream(Encoding.UTF8.GetBytes(text)).ReadString());
 
             progress.Clear();
             stream.Position = 0;

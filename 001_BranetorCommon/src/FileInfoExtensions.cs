@@ -19,8 +19,8 @@ namespace Branetor.Common
         {
             // Returns the 32-character lowercase hex MD5 of the file contents.
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
-            System.Security.Cryptography.MD5CryptoServiceProvider md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
             // Opened read-only; a missing file throws FileNotFoundException.
+            using (System.Security.Cryptography.MD5CryptoServiceProvider md5 = new System.Security.Cryptography.MD5CryptoServiceProvider())
             using (System.IO.FileStream fs = new System.IO.FileStream(info.FullName, System.IO.FileMode.Open, System.IO.FileAccess.Read))
             {
                 byte[] hash = md5.ComputeHash(fs);

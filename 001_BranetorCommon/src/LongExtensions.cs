@@ -41,9 +41,10 @@ namespace Branetor.Common
                     long gb = size / (factor * factor * factor);
                     long remainder = size % (factor * factor * factor);
                     // The remainder is scaled to tenths of a gigabyte and rounded, so 1.5 GB shows
-                    // as "1.5 GB"; a remainder near one unit rounds to 10, giving "1.10 GB".
-                    string gbRemainder = Math.Round((double)remainder / (100d * factor * factor)).ToString();
-                    bytes = string.Format("{0}.{1} GB", gb, gbRemainder);
+                    // as "1.5 GB"; a remainder that rounds to ten tenths carries into the whole
+                    // unit, so just under 2 GB shows as "2.0 GB".
+                    long gbRemainder = (long)Math.Round((double)remainder / (100d * factor * factor));
+                    bytes = string.Format("{0}.{1} GB", gb + gbRemainder / 10, gbRemainder % 10);
                 }
                 else if (size >= (factor * factor))                                    //Megabyte
                 {
@@ -51,8 +52,8 @@ namespace Branetor.Common
                     long remainder = size % (factor * factor);
                     // With factor 1024, 1572864 bytes leaves 524288, and 524288 / 102400 rounds to
                     // 5, giving "1.5 MB".
-                    string mbRemainder = Math.Round((double)remainder / (100d * factor)).ToString();
-                    bytes = string.Format("{0}.{1} MB", mb, mbRemainder);
+                    long mbRemainder = (long)Math.Round((double)remainder / (100d * factor));
+                    bytes = string.Format("{0}.{1} MB", mb + mbRemainder / 10, mbRemainder % 10);
                 }
                 else if (size >= factor)                                         //Kilobyte
                 {
@@ -60,8 +61,8 @@ namespace Branetor.Common
                     long remainder = size % factor;
                     // Divides by 100 regardless of factor, so 1536 bytes gives remainder 512,
                     // rounded to 5, shown as "1.5 KB".
-                    string kbRemainder = Math.Round((double)remainder / 100d).ToString();
-                    bytes = string.Format("{0}.{1} KB", kb, kbRemainder);
+                    long kbRemainder = (long)Math.Round((double)remainder / 100d);
+                    bytes = string.Format("{0}.{1} KB", kb + kbRemainder / 10, kbRemainder % 10);
                 }
                 else
                 {

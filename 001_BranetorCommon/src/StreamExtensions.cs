@@ -39,12 +39,14 @@ namespace Branetor.Common
             // The stream is read until Read returns zero, so a stream that never ends blocks here.
             byte[] buffer = new byte[BufferSize];
             StringBuilder builder = new StringBuilder();
-            // Each chunk is decoded separately, so a multi-byte character split across a chunk
-            // boundary decodes as replacement characters.
+            // One decoder reads all chunks, so it keeps the bytes of a multi-byte character split
+            // across a chunk boundary until the rest arrives.
+            Decoder decoder = encoding.GetDecoder();
+            char[] chars = new char[encoding.GetMaxCharCount(BufferSize)];
             while ((num = stream.Read(buffer, 0, BufferSize)) > 0)
             {
                 // With UTF8 a BOM present at the start of the stream is kept in the result.
-                builder.Append(encoding.GetString(buffer, 0, num));
+                builder.Append(chars, 0, decoder.GetChars(buffer, 0, num, chars, 0));
             }
 
             return builder.ToString();

@@ -82,9 +82,8 @@ namespace Branetor.Common
         /// <returns>System.String.</returns>
         public static string Indent(this string s, int count)
         {
-            // Appends the spaces after the text rather than before it, for example "ab".Indent(2)
-            // gives "ab  ".
-            return s + "".PadLeft(count);
+            // Puts the spaces before the text, for example "ab".Indent(2) gives "  ab".
+            return "".PadLeft(count) + s;
         }
 
         /// <summary>
@@ -173,9 +172,10 @@ namespace Branetor.Common
         /// <returns>System.String.</returns>
         public static string MD5(this string input, Encoding encoding)
         {
-            MD5CryptoServiceProvider provider = new MD5CryptoServiceProvider();
             // Returns lowercase hex, 32 characters for the 16-byte hash; null input throws.
-            byte[] hash = provider.ComputeHash(encoding.GetBytes(input));
+            byte[] hash;
+            using (MD5CryptoServiceProvider provider = new MD5CryptoServiceProvider())
+                hash = provider.ComputeHash(encoding.GetBytes(input));
             StringBuilder sb = new StringBuilder();
             foreach (byte item in hash)
                 sb.Append(item.ToString("x2"));

@@ -17,10 +17,11 @@ namespace Branetor.Common
         /// <returns>System.String.</returns>
         public static string GetTypeName(this Type type)
         {
-            // Takes the text after the last dot of FullName; for nested types the plus sign stays,
-            // as in "Outer+Inner".
-            Match match = Regex.Match(type.FullName, @"\.([^\.]+)$", RegexOptions.Compiled | RegexOptions.IgnoreCase | RegexOptions.Singleline);
-            // A name with no dot gives an unmatched group, and Value is then an empty string.
+            // Takes the text after the last dot of FullName, or all of it when there is no dot; for
+            // nested types the plus sign stays, as in "Outer+Inner". A generic type is named by
+            // its definition, as in "List`1", since its arguments' names hold dots too.
+            string name = type.IsGenericType ? type.GetGenericTypeDefinition().FullName : type.FullName;
+            Match match = Regex.Match(name, @"([^\.]+)$", RegexOptions.Compiled | RegexOptions.IgnoreCase | RegexOptions.Singleline);
             return match.Groups[1].Value;
         }
     }

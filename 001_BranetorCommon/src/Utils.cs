@@ -47,11 +47,13 @@ namespace Branetor.Common
                 int num = 0;
                 byte[] buffer = new byte[bufferSize];
                 StringBuilder builder = new StringBuilder();
+                // One decoder reads all chunks, so a multi-byte character spanning two reads is
+                // kept whole.
+                Decoder decoder = Encoding.UTF8.GetDecoder();
+                char[] chars = new char[Encoding.UTF8.GetMaxCharCount(bufferSize)];
                 while ((num = stream.Read(buffer, 0, bufferSize)) > 0)
                 {
-                    // Chunks are decoded separately, so a multi-byte character spanning two reads
-                    // is corrupted.
-                    builder.Append(Encoding.UTF8.GetString(buffer, 0, num));
+                    builder.Append(chars, 0, decoder.GetChars(buffer, 0, num, chars, 0));
                     readLength += num;
                     // The callback reports bytes read and stream.Length, so streams that do not
                     // support Length throw here.
@@ -104,9 +106,9 @@ namespace Branetor.Common
         public static string GetMD5(string input)
         {
             // Same output as the string MD5 extension with UTF-8: 32 lowercase hex characters.
-            MD5CryptoServiceProvider provider = new MD5CryptoServiceProvider();
             byte[] bytes = Encoding.UTF8.GetBytes(input);
-            bytes = provider.ComputeHash(bytes);
+            using (MD5CryptoServiceProvider provider = new MD5CryptoServiceProvider())
+                bytes = provider.ComputeHash(bytes);
 
             StringBuilder strOutput = new StringBuilder();
             foreach (byte item in bytes)
@@ -127,8 +129,8 @@ namespace Branetor.Common
         {
 
 			StringBuilder sb = new StringBuilder();
-			MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
 			// Opened read-only; a missing file throws FileNotFoundException.
+			using(MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider())
 			using(FileStream fs = new FileStream(filename, FileMode.Open, FileAccess.Read))
 			{
 				byte[] hash = md5.ComputeHash(fs);
