@@ -158,12 +158,20 @@ namespace Branetor.Common
 		{
 			if( !loadedFiles.Contains( e.FullPath ) )
 			{
-				List<Plugin<T>> plugins = LoadAssembly( e.FullPath );
-				this.Plugins.AddRange( plugins );
-				// As in LoadPlugins, only files that gave plugins are recorded.
-				if( plugins.Count > 0 )
+				// As in LoadPlugins, a file that throws, for example one still being copied, is
+				// skipped, since an error here would end the process from the watcher's thread.
+				try
 				{
-					loadedFiles.Add( e.FullPath );
+					List<Plugin<T>> plugins = LoadAssembly( e.FullPath );
+					this.Plugins.AddRange( plugins );
+					// As in LoadPlugins, only files that gave plugins are recorded.
+					if( plugins.Count > 0 )
+					{
+						loadedFiles.Add( e.FullPath );
+					}
+				}
+				catch( Exception )
+				{
 				}
 			}
 		}

@@ -112,6 +112,8 @@ namespace Branetor.Common
                     regkey.Close();
 
                 }
+                else if (regkey != null)
+                    regkey.Close();
             }
             catch { }
         }

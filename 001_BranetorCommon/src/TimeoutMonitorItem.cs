@@ -139,10 +139,12 @@ namespace Branetor.Common
             // timeout and period it takes about two ticks.
             if (this.started.Add(this.timeout) < now)
             {
-                // The timer reference can be null here if Stop ran concurrently, and then Dispose
-                // throws.
-                this.timer.Dispose();
-                this.timer = null;
+                // Stop, or a tick that completed first, may have released the timer already; then
+                // there is nothing left to complete.
+                Timer current = Interlocked.Exchange(ref this.timer, null);
+                if (current == null)
+                    return;
+                current.Dispose();
                 // Progress is forced to exactly 1 before Completed, since the measured ratio can
                 // exceed 1.
                 this.OnProgressChanged(1);
