@@ -234,10 +234,10 @@ namespace Branetor.Common
                 // Iterate tokens
                 foreach(string token in tokens)
                 {
-                    int value1;
-                    int value2;
-                    uint value3;
-                    uint value4;
+                    int first;
+                    int last;
+                    uint limit;
+                    uint interval;
 
                     // If token contains a dash
                     if(token.Contains("-"))
@@ -246,38 +246,38 @@ namespace Branetor.Common
                         string[] parts = token.Split(new char[] { '-', '/' });
                         if(parts.Length >= 1)
                         {
-                            value1 = -1;
-                            value2 = -1;
+                            first = -1;
+                            last = -1;
                             int step = 1;
-                            int.TryParse(parts[0], out value1);
-                            int.TryParse(parts[1], out value2);
+                            int.TryParse(parts[0], out first);
+                            int.TryParse(parts[1], out last);
                             if(parts.Length > 2 && (!int.TryParse(parts[2], out step) || step < 1))
                                 throw new Exception("Cannot parse a number.");
                             // The range is inclusive and needs start < end; otherwise no bit is
                             // set. Example: "1-5" gives bits 1..5, which is 0x3E. A day-of-week
                             // range ending at Sunday, 7, sets bit 0 for it.
-                            if(value1 >= 0 && value1 < value2)
+                            if(first >= 0 && first < last)
                                 // Set all selected bits to true
-                                for(int i = value1; i <= value2; i += step)
+                                for(int i = first; i <= last; i += step)
                                     mask |= 0x01ul << (isDow ? i % 7 : i);
                         }
                     }
                     else if(token.Contains("/"))
                     {
-                        value3 = 0;
-                        value4 = 0;       
+                        limit = 0;
+                        interval = 0;       
                         // Split token into parts
                         string[] parts =  token.Split(new char[] { '/' });
                         if (parts != null && parts.Length == 2)
                         {
-                            uint.TryParse(parts[0], out value3);
-                            if(!uint.TryParse(parts[1], out value4) || value4 == 0)
+                            uint.TryParse(parts[0], out limit);
+                            if(!uint.TryParse(parts[1], out interval) || interval == 0)
                                 throw new Exception("Cannot parse a number.");
                             // Small hack to make '*/10' equal to '0-60/10'
-                            if(value3 > 64 || parts[0] == "*")
-                                value3 = 64;
-                            for (uint j = 0; j < value3 && j < 64; j++ )
-                                if (j % value4 == 0)
+                            if(limit > 64 || parts[0] == "*")
+                                limit = 64;
+                            for (uint j = 0; j < limit && j < 64; j++ )
+                                if (j % interval == 0)
                                     mask |= 0x01ul << (int) j;
                         }
                     }
@@ -324,22 +324,22 @@ namespace Branetor.Common
                     return false;
                 }
                 // Compare first token
-                bool a = ((cronInfo.MinuteMask & (0x01ul << now.Minute)) == (0x01ul << now.Minute));
+                bool minute = ((cronInfo.MinuteMask & (0x01ul << now.Minute)) == (0x01ul << now.Minute));
 
                 // Compare second token
-                bool b = ((cronInfo.HourMask & (0x01u << now.Hour)) == (0x01u << now.Hour));
+                bool hour = ((cronInfo.HourMask & (0x01u << now.Hour)) == (0x01u << now.Hour));
 
                 // Compare third token
-                bool c = ((cronInfo.DomMask & (0x01u << now.Day)) == (0x01u << now.Day));
+                bool dom = ((cronInfo.DomMask & (0x01u << now.Day)) == (0x01u << now.Day));
 
                 // Compare fourth token
-                bool d = ((cronInfo.MonthMask & (0x01u << now.Month)) == (0x01u << now.Month));
+                bool month = ((cronInfo.MonthMask & (0x01u << now.Month)) == (0x01u << now.Month));
 
                 // Compare fifth token
-                bool e = ((cronInfo.DowMask & (0x01u << (int)now.DayOfWeek)) == (0x01u << (int)now.DayOfWeek));
+                bool dow = ((cronInfo.DowMask & (0x01u << (int)now.DayOfWeek)) == (0x01u << (int)now.DayOfWeek));
 
                 // All five fields must match, including day-of-month and day-of-week together.
-                result = (a && b && c && d && e);
+                result = (minute && hour && dom && month && dow);
             }
             return result;
         }

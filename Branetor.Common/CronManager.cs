@@ -89,17 +89,18 @@ namespace Branetor.Common
             {
 
                 DateTime now = DateTime.Now;
-                int a = 60000;
+                int minute = 60000;
                 // This is the number of milliseconds already elapsed in the current minute.
-                int b = 1000 * now.Second + now.Millisecond;
-                // The first tick lands on the next whole minute. Example: at 12:00:45.250, b =
-                // 45250 and d = 14750. Exactly at :00.000, d = 60000, so a full minute is waited.
-                int d = a - b; 
+                int elapsed = 1000 * now.Second + now.Millisecond;
+                // The first tick lands on the next whole minute. Example: at 12:00:45.250, elapsed
+                // = 45250 and dueTime = 14750. Exactly at :00.000, dueTime = 60000, so a full
+                // minute is waited.
+                int dueTime = minute - elapsed; 
 
                 timerCallback = new TimerCallback(this.timer_Tick);
                 // A System.Threading.Timer runs the callback on a thread-pool thread, so
                 // CronRunCommand handlers run off the caller's thread.
-                timer = new Timer(timerCallback, null, d, 60000);
+                timer = new Timer(timerCallback, null, dueTime, minute);
                 OnCronStarted();
                 // @reboot entries run once per start, here on the caller's thread.
                 RunReboot();

@@ -9,9 +9,9 @@ namespace Branetor.Common
     /// </summary>
     internal class RegistryConfig : IConfigSource
     {
-        private const string CONFIG_DEFAULT_REGISTY_PATH = "Software\\Branetor\\unknown\\";
+        private const string CONFIG_DEFAULT_REGISTRY_PATH = "Software\\Branetor\\unknown\\";
 
-        private string registryRootPath = CONFIG_DEFAULT_REGISTY_PATH;
+        private string registryRootPath = CONFIG_DEFAULT_REGISTRY_PATH;
         private RegistryKey registryKey = Registry.CurrentUser;
 
         public string RegistryRootPath

@@ -154,9 +154,8 @@ namespace Branetor.Common
             {
                 // Elapsed 500 ms of a 2000 ms timeout gives 0.25; a zero timeout completes on the
                 // first tick without dividing.
-                double to = this.timeout.TotalMilliseconds;
-                double nw = now.Subtract(this.started).TotalMilliseconds;
-                double progress = nw / to;
+                double elapsed = now.Subtract(this.started).TotalMilliseconds;
+                double progress = elapsed / this.timeout.TotalMilliseconds;
                 // The status stays Running after completion; only Stop returns it to Ready.
                 this.OnProgressChanged(progress);
             }
