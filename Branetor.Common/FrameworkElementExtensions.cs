@@ -21,8 +21,7 @@ namespace Branetor.Common
         {
             // Returns only the element's top-left corner in the ancestor's coordinates, not its
             // size; throws if the ancestor is not an ancestor of the element.
-            Point p = element.TransformToAncestor(ancestor).Transform(new Point(0, 0));
-            return p;
+            return element.TransformToAncestor(ancestor).Transform(new Point(0, 0));
         }
 
         /// <summary>

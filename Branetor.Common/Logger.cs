@@ -73,8 +73,7 @@ namespace Branetor.Common {
         public static void WriteLine(string message, params object[] args) {
             // A message with braces but no matching arguments makes String.Format throw before
             // anything is logged.
-            string formatted = String.Format(message, args);
-            WriteLine(formatted);
+            WriteLine(String.Format(message, args));
         }
 
         /// <summary>

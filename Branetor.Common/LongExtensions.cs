@@ -43,7 +43,7 @@ namespace Branetor.Common
                     // The remainder is scaled to tenths of a gigabyte and rounded, so 1.5 GB shows
                     // as "1.5 GB"; a remainder that rounds to ten tenths carries into the whole
                     // unit, so just under 2 GB shows as "2.0 GB".
-                    long gbRemainder = (long)Math.Round((double)remainder / (100d * factor * factor));
+                    long gbRemainder = (long)Math.Round(remainder / (100d * factor * factor));
                     bytes = string.Format("{0}.{1} GB", gb + gbRemainder / 10, gbRemainder % 10);
                 }
                 else if (size >= (factor * factor))                                    //Megabyte
@@ -52,7 +52,7 @@ namespace Branetor.Common
                     long remainder = size % (factor * factor);
                     // With factor 1024, 1572864 bytes leaves 524288, and 524288 / 102400 rounds to
                     // 5, giving "1.5 MB".
-                    long mbRemainder = (long)Math.Round((double)remainder / (100d * factor));
+                    long mbRemainder = (long)Math.Round(remainder / (100d * factor));
                     bytes = string.Format("{0}.{1} MB", mb + mbRemainder / 10, mbRemainder % 10);
                 }
                 else if (size >= factor)                                         //Kilobyte
@@ -61,7 +61,7 @@ namespace Branetor.Common
                     long remainder = size % factor;
                     // Divides by 100 regardless of factor, so 1536 bytes gives remainder 512,
                     // rounded to 5, shown as "1.5 KB".
-                    long kbRemainder = (long)Math.Round((double)remainder / 100d);
+                    long kbRemainder = (long)Math.Round(remainder / 100d);
                     bytes = string.Format("{0}.{1} KB", kb + kbRemainder / 10, kbRemainder % 10);
                 }
                 else

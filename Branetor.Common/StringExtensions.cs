@@ -33,8 +33,7 @@ namespace Branetor.Common
         /// </summary>
         public static string ToPrice(this double price)
         {
-            string result = string.Format("{0:0,0.00}", price);
-            return result;
+            return string.Format("{0:0,0.00}", price);
         }
 
         /// <summary>
@@ -232,7 +231,7 @@ namespace Branetor.Common
             {
                 // Parsing uses the current culture for numbers and dates.
                 if (type == typeof(string))
-                    value = (string)s;
+                    value = s;
                 else if (type == typeof(bool))
                     value = bool.Parse(s);
                 else if (type == typeof(bool?))

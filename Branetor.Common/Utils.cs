@@ -113,11 +113,10 @@ namespace Branetor.Common
             StringBuilder strOutput = new StringBuilder();
             foreach (byte item in bytes)
             {
-                strOutput.Append(item.ToString("x2").ToLower());
+                strOutput.Append(item.ToString("x2"));
             }
 
-            string hash = strOutput.ToString();
-            return hash;
+            return strOutput.ToString();
         }
 
 		/// <summary>
