@@ -10,12 +10,12 @@ namespace Branetor.Common
     /// </summary>
 	public static class StopwatchExtensions
 	{
+		#region Public Methods
+
         /// <summary>
         /// Writes the line.
         /// </summary>
         /// <param name="sw">The sw.</param>
-		#region Public Methods
-
 		public static void WriteLine(this Stopwatch sw)
 		{
 			// Prints only the elapsed time; the stopwatch keeps running, so repeated calls show
