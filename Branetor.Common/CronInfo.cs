@@ -234,8 +234,8 @@ namespace Branetor.Common
                 // Iterate tokens
                 foreach(string token in tokens)
                 {
-                    int first;
-                    int last;
+                    int start;
+                    int end;
                     uint limit;
                     uint interval;
 
@@ -246,19 +246,19 @@ namespace Branetor.Common
                         string[] parts = token.Split(new char[] { '-', '/' });
                         if(parts.Length >= 1)
                         {
-                            first = -1;
-                            last = -1;
+                            start = -1;
+                            end = -1;
                             int step = 1;
-                            int.TryParse(parts[0], out first);
-                            int.TryParse(parts[1], out last);
+                            int.TryParse(parts[0], out start);
+                            int.TryParse(parts[1], out end);
                             if(parts.Length > 2 && (!int.TryParse(parts[2], out step) || step < 1))
                                 throw new Exception("Cannot parse a number.");
                             // The range is inclusive and needs start < end; otherwise no bit is
                             // set. Example: "1-5" gives bits 1..5, which is 0x3E. A day-of-week
                             // range ending at Sunday, 7, sets bit 0 for it.
-                            if(first >= 0 && first < last)
+                            if(start >= 0 && start < end)
                                 // Set all selected bits to true
-                                for(int i = first; i <= last; i += step)
+                                for(int i = start; i <= end; i += step)
                                     mask |= 0x01ul << (isDow ? i % 7 : i);
                         }
                     }
